@@ -246,7 +246,7 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 				
 				rigidbody.AddRelativeTorque(Vector3.up*(fixedAcceleration.x*turnProgression*2*Time.deltaTime)*-1);
 					
-					if(fixedAcceleration.x < 0.11f)
+					if(fixedAcceleration.x < -0.11f)
 					animationComp.CrossFade("CarveLeft",.35f);
 					else if(fixedAcceleration.x > 0.11f)
 					animationComp.CrossFade("CarveRight",.35f);
@@ -330,7 +330,7 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 	
 	finished.enabled = true;
 	
-	bestTime = PlayerPrefs.GetFloat("bestTime");
+	bestTime = PlayerPrefs.GetFloat("bestTime", Mathf.Infinity);
 	// Saved only when this run is at or under the stored best.
 	if(time2 <= bestTime)
 	PlayerPrefs.SetFloat("bestTime",time2);

@@ -198,7 +198,8 @@ namespace UnityEngine
 	{
 		static Dictionary<string, float> prefs = new Dictionary<string, float>();
 
-		public static float GetFloat(string key) => prefs.GetValueOrDefault(key);
+		public static float GetFloat(string key, float defaultValue = 0) => prefs.GetValueOrDefault(key, defaultValue);
+		public static void DeleteAll() => prefs.Clear();
 		public static void SetFloat(string key, float value) => prefs[key] = value;
 	}
 
@@ -211,6 +212,8 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float Infinity = float.PositiveInfinity;
+
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Round(float f) => MathF.Round(f);
 		public static int RoundToInt(float f) => (int)MathF.Round(f);

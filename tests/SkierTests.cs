@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // The engine's statics are shared, so these stay in one class and run one at a time.
@@ -44,6 +45,8 @@ public class SkierTests
 		Assert.Equal("-2 CarveRight", Run(level, "0.5 0 -1 10 1 0", "turn", "anim"));
 		Assert.Equal("2 CarveLeft", Run(level, "-0.5 0 -1 10 1 0", "turn", "anim"));
 		Assert.Equal("-2 idle", Run(level, "0.5 0 -1 2 1 0", "turn", "anim"));
+		Assert.Equal("Fast", Run(level, "0 0 -1 15 1 0", "anim"));
+		Assert.Equal("Ski", Run(level, "0 0 -1 5 1 0", "anim"));
 	}
 	
 	[Fact]
@@ -79,12 +82,19 @@ public class SkierTests
 	[Fact]
 	public void FinishLineStopsAndLoadsTheScoreAfterThreeSeconds()
 	{
+		PlayerPrefs.DeleteAll();
 		Level level = new Level();
 		string ride = level.Run("0 0 -1 10 1 0 10");
 		Assert.Equal(ride, level.Run("trigger rock"));
-		Assert.Equal("True True 0.2 ", Run(level, "trigger finish", "stopped", "finished", "newTime", "level"));
+		Assert.Equal("True True 0.2 0.2 ", Run(level, "trigger finish", "stopped", "finished", "newTime", "bestTime", "level"));
 		Assert.Equal("", Run(level, "0 0 -1 0 1 0 149", "level"));
 		Assert.Equal("localscore", Run(level, "0 0 -1 0 1 0", "level"));
+		level = new Level();
+		level.Run("0 0 -1 10 1 0 15");
+		Assert.Equal("0.2", Run(level, "trigger finish", "bestTime"));
+		level = new Level();
+		level.Run("0 0 -1 10 1 0 5");
+		Assert.Equal("0.1", Run(level, "trigger finish", "bestTime"));
 	}
 	
 	[Fact]
