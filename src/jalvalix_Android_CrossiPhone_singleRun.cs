@@ -127,10 +127,9 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 		fixedAcceleration = FixAcceleration(Input.acceleration);
 			
 		Vector3 dir = default(Vector3);
-		// Plain speed, not squared, compared directly with maxSpeed.
-		float sqrMag = rigidbody.velocity.magnitude;
+		float speed = rigidbody.velocity.magnitude;
 		
-		if (sqrMag < maxSpeed)
+		if (speed < maxSpeed)
 		{
 			if (fixedAcceleration.y > -0.05f)
 			{
@@ -149,19 +148,19 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 				
 					// Backward tilt below max speed brakes. At speed 10 and max 20 this gives 20 *
 					// brakeFactor. motorTorque keeps its last value.
-					wheel.brakeTorque = Mathf.Abs((sqrMag-maxSpeed)*brakeFactor*2);
+					wheel.brakeTorque = Mathf.Abs((speed-maxSpeed)*brakeFactor*2);
 				
 			}	
 		}
 		else if (fixedAcceleration.y > 50){
 			
-			wheel.brakeTorque = Mathf.Abs((sqrMag-maxSpeed)*brakeFactor);
+			wheel.brakeTorque = Mathf.Abs((speed-maxSpeed)*brakeFactor);
 		}
 		else{
 		
 					// Above max speed the brake is 20 times the overshoot. At 25 against 20 this
 					// gives 100 * brakeFactor.
-					wheel.brakeTorque = Mathf.Abs((sqrMag-maxSpeed)*brakeFactor*20);
+					wheel.brakeTorque = Mathf.Abs((speed-maxSpeed)*brakeFactor*20);
 		}
 		
 		ok = true;
@@ -226,10 +225,10 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 			}
 				
 		// Below speed 3 the skier idles. Volume reaches 1 at speed 40.
-		if(sqrMag > 3){
-			audio.volume = sqrMag/40;
-			trailParticle.minEmission = sqrMag*3;
-			trailParticle.maxEmission = sqrMag*5.5f ;
+		if(speed > 3){
+			audio.volume = speed/40;
+			trailParticle.minEmission = speed*3;
+			trailParticle.maxEmission = speed*5.5f ;
 			
 			
 			if(ok == true){
@@ -250,7 +249,7 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 					animationComp.CrossFade("CarveLeft",.35f);
 					else if(fixedAcceleration.x > 0.11f)
 					animationComp.CrossFade("CarveRight",.35f);
-					else if(sqrMag > maxSpeed/2 )
+					else if(speed > maxSpeed/2 )
 					animationComp.CrossFade("Fast",.8f);
 					else
 					animationComp.CrossFade("Ski",0.8f);
