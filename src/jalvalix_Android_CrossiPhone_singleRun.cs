@@ -126,7 +126,6 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 		
 		fixedAcceleration = FixAcceleration(Input.acceleration);
 			
-		Vector3 dir = default(Vector3);
 		float speed = rigidbody.velocity.magnitude;
 		
 		if (speed < maxSpeed)
@@ -325,7 +324,6 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 	{
 	// Kinematic stops the physics so the skier halts at the line.
 	rigidbody.isKinematic = true;
-	int cacheScore = Mathf.RoundToInt(score);
 	
 	finished.enabled = true;
 	
@@ -358,7 +356,6 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 		if(type == false)
 		{
 		var count = Mathf.RoundToInt(score);
-		var cacher = 0;
 		}
 		else
 		{
