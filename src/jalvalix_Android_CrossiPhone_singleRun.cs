@@ -46,8 +46,8 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 	private WheelHit outHit; //wheelhit needed for various calcs
 	private Quaternion calibrationQuaternion;
 	private float canRotate = 1;
-	private bool ok = true;
-	private bool ok2 = true;
+	private bool canSteer = true;
+	private bool landed = true;
 	private bool processed = false; //true if code has run for ground being found 
 	private bool processedX2 = false; //true is code has run for ground not being found
 	private float timeCache; //time var;
@@ -162,13 +162,13 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 					wheel.brakeTorque = Mathf.Abs((speed-maxSpeed)*brakeFactor*20);
 		}
 		
-		ok = true;
+		canSteer = true;
 		// The processed and processedX2 flags make the airborne and landing blocks each run once
 		// per change between air and ground.
 		grounded = wheel.GetGroundHit(out outHit);
 		if(!grounded){
 		
-			ok = false;
+			canSteer = false;
 			timeCache = Time.time;
 			
 			cScript.setX();
@@ -176,7 +176,7 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 			if(processedX2 == false){
 			trailParticle.emit = false;
 			audio.Pause();
-			ok2 = false;
+			landed = false;
 		
 			processedX2 = true;
 			processed = false;
@@ -218,7 +218,7 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 		 	processed = true;
 			trickType = -1;
 			
-			ok2 = true;
+			landed = true;
 			}					
 			
 			}
@@ -230,7 +230,7 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
 			trailParticle.maxEmission = speed*5.5f ;
 			
 			
-			if(ok == true){
+			if(canSteer == true){
 					
 
  					if(Mathf.Abs(fixedAcceleration.x) > 0.11f){
@@ -239,7 +239,7 @@ public class jalvalix_Android_CrossiPhone_singleRun : MonoBehaviour
  					if(Mathf.Abs(fixedAcceleration.x) < 0.11f){
  					rigidbody.AddRelativeTorque(Vector3.up*(fixedAcceleration.x*turnProgression*2*Time.deltaTime)*-1);
  				}
-				if(ok2 == true) {	   
+				if(landed == true) {	   
 
 				
 				rigidbody.AddRelativeTorque(Vector3.up*(fixedAcceleration.x*turnProgression*2*Time.deltaTime)*-1);
